@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+
+namespace QuaviNor
+{
+    /// <summary>
+    /// Adds nothing to FileWrite1; all behaviour comes from the base class.
+    /// </summary>
+    public class FileWrite3 : FileWrite1
+    {
+        public FileWrite3()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuaviNor.ZenriNex
+{
+    class Line
+    {
+        public Line()
+        {
+        }
+    }
+}
