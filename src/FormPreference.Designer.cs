@@ -31,6 +31,7 @@ namespace QuaviNor {
             this.buttonBrowse = new System.Windows.Forms.Button();
             this.textBoxDefaultSaveFolder = new System.Windows.Forms.TextBox();
             this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
+            this.buttonHelp = new System.Windows.Forms.Button();
             this.groupBoxDefaultSaveFolder.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -121,6 +122,17 @@ namespace QuaviNor {
             this.textBoxDefaultSaveFolder.Size = new System.Drawing.Size(238, 20);
             this.textBoxDefaultSaveFolder.TabIndex = 0;
             // 
+            // buttonHelp
+            // 
+            this.buttonHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonHelp.Location = new System.Drawing.Point(269, 214);
+            this.buttonHelp.Name = "buttonHelp";
+            this.buttonHelp.Size = new System.Drawing.Size(75, 23);
+            this.buttonHelp.TabIndex = 7;
+            this.buttonHelp.Text = "Help";
+            this.buttonHelp.UseVisualStyleBackColor = true;
+            this.buttonHelp.Click += new System.EventHandler(this.buttonHelp_Click);
+            // 
             // FormPreference
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -128,6 +140,7 @@ namespace QuaviNor {
             this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(362, 256);
+            this.Controls.Add(this.buttonHelp);
             this.Controls.Add(this.groupBoxDefaultSaveFolder);
             this.Controls.Add(this.checkBoxAlwaysOnTop);
             this.DoubleBuffered = true;
@@ -158,5 +171,6 @@ namespace QuaviNor {
         private System.Windows.Forms.TextBox textBoxDefaultSaveFolder;
         private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
         private System.Windows.Forms.RadioButton radioButtonSaveToSameFolder;
+        private System.Windows.Forms.Button buttonHelp;
     }
 }

@@ -487,7 +487,19 @@ namespace QuaviNor
         
         private bool IsWritable(string SaveFileName)
         {
-            return true;
+            // Creates the file to find out, and removes it again unless it was already there.
+            try
+            {
+                bool exists = File.Exists(SaveFileName);
+                new FileStream(SaveFileName, FileMode.OpenOrCreate, FileAccess.Write).Close();
+                if (!exists)
+                    File.Delete(SaveFileName);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private void Click_BtnMenu(object sender, EventArgs e)

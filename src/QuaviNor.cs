@@ -527,6 +527,42 @@ namespace QuaviNor
         }
     }    
 
+    public sealed class YLineOut
+    {
+        private bool bRunning = false;
+        public YLineOut()
+        {
+        }
+        public void Dispose()
+        {
+            NativeSound.CloseOutputStream();
+        }
+        public int open(int uDeviceId, int nChannels, int nSamplesPerSec, int nBitsPerSample, int bufferLength)
+        {
+            bRunning = false;
+            NativeSound.OpenOutputStream(uDeviceId, nChannels, nSamplesPerSec, nBitsPerSample);
+            return 1;
+        }
+        public void close()
+        {
+            NativeSound.CloseOutputStream();
+        }
+        public void start()
+        {
+            bRunning = true;
+        }
+        public void stop()
+        {
+            bRunning = false;
+        }
+        public void write(byte[] data)
+        {
+            // Only a started line plays what it is given.
+            if (bRunning)
+                NativeSound.WriteOutputStream(data, data.Length);
+        }
+    }
+
     public sealed class YDoubleQueue
     {
         double[] readBuffer = new double[1000000];

@@ -21,5 +21,14 @@ namespace QuaviNor
 	// For library
 	[return:MarshalAs(UnmanagedType.LPWStr)]
 	public delegate string GetStringFPTR([MarshalAs(UnmanagedType.LPWStr)] string s1, [MarshalAs(UnmanagedType.LPWStr)] string s2);
+	// For library: one block of sound input, its valid byte count and its peaks and position
+	public delegate void CALLBACKBUFFER(byte[] p1, int p2, ref CallBackParam p3);
+
+	public struct CallBackParam
+	{
+		public int left;
+		public int right;
+		public int pos;
+	}
 	#endregion
 }

@@ -2,6 +2,8 @@ using System;
 
 namespace QuaviNor.DSP
 {
+	public enum WindowType { Rectangular, Welch, Bartlett, Hanning, Hamming }
+
 	/// <summary>
 	/// Multiplies a block of samples by the selected analysis window. Every window is centred, so
 	/// its weight peaks at index nSamp/2.

@@ -81,4 +81,14 @@ namespace QuaviNor.GUI
 		}
         #endregion
     }
+
+    /// <summary>
+    /// The About box: the message dialog with the version text.
+    /// </summary>
+    public class YFormAbout : FormMsgBox
+    {
+        public YFormAbout(string text) : base(text, string.Empty)
+        {
+        }
+    }
 }

@@ -28,7 +28,7 @@ namespace QuaviNor.ZenriNex
 		/// bytes/s × 30,000,000 / 10,000,000 = 529200 bytes.
 		/// </summary>
 		public Int64 getStreamLength()
-		{	return wfx.nAvgBytesPerSec * inputStream.GetFileDuration() / 10000000L;
+		{	return (Int64)(wfx.nAvgBytesPerSec * inputStream.GetFileDuration() / 10000000L);
 		}
 		
 		
