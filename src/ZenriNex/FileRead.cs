@@ -82,7 +82,8 @@ namespace QuaviNor.ZenriNex
 			int blockAlign = nChannels * wBitsPerSample / 8;
 			nAvgBytesPerSec = nSamplesPerSec * (uint)blockAlign;
 			BufferSize = (int)(nSamplesPerSec / 10) * blockAlign;
-			duration = (ulong)(dataLength * 10000000 / nAvgBytesPerSec);
+			// Rounded up, so that the byte length worked out from the duration is the data's own.
+			duration = (ulong)((dataLength * 10000000 + nAvgBytesPerSec - 1) / nAvgBytesPerSec);
 			return 0;
 		}
 
