@@ -134,7 +134,9 @@ namespace QuaviNor
             //将信息序列化
             IFormatter formatter = new BinaryFormatter();
             MemoryStream stream = new MemoryStream();
-            formatter.Serialize(stream, profile);
+            // The table itself is stored: Mono can't serialize its synchronized wrapper.
+            lock (profile.SyncRoot)
+                formatter.Serialize(stream, profile0);
 
             //获得Byte[]流
             byte[] by = stream.GetBuffer();
