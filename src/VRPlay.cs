@@ -85,6 +85,10 @@ namespace QuaviNor
 			line.close();
 			cookerStream.close();
 
+			// Nothing plays now, so the meters fall back.
+			profile.WriteInt("VU[0]", 0);
+			profile.WriteInt("VU[1]", 0);
+			profile.Send_UpdateEvent(this, 0);
 			profile.Send_DoneEvent();
 		}
 	}

@@ -40,17 +40,21 @@ namespace QuaviNor.Tests
 			profile.WriteBool("bVROnOff", true);
 			profile.WriteBool("PREVIEW", true);
 			profile.WriteInt("Integer.XBS.Value", 0);
-			int updates = 0;
-			profile.Notify_UpdateEvent += delegate { updates++; };
+			int updates = 0, loudest = 0;
+			profile.Notify_UpdateEvent += delegate
+			{
+				updates++;
+				loudest = Math.Max(loudest, profile.GetInt("VU[0]"));
+			};
 
 			short[] played = Preview(profile, folder, source);
 			Assert.Equal(2 * 8000, played.Length);
 			Assert.InRange(TestAudio.Amplitude(played, 2, 0, 8000, 440), 12000, 20000);
 			Assert.InRange(TestAudio.Amplitude(played, 2, 0, 8000, 1000), 0, 100);
-			Assert.Equal(10, updates);
+			Assert.Equal(11, updates);
 			Assert.Equal(10000, profile.GetInt("PROGRESS"));
-			Assert.InRange(profile.GetInt("VU[0]"), 40, 60);
-			Assert.InRange(profile.GetInt("VU[1]"), 40, 60);
+			Assert.InRange(loudest, 40, 60);
+			Assert.Equal(0, profile.GetInt("VU[1]"));
 		}
 
 		[Fact]
