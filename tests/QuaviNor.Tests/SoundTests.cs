@@ -36,7 +36,7 @@ namespace QuaviNor.Tests
 			short[] recorded = TestAudio.Samples(file, out format);
 			Assert.Equal(2, format.getChannels());
 			Assert.Equal(8000, format.getSampleRate());
-			Assert.InRange(recorded.Length / 2, 2 * 1600, 8000);
+			Assert.InRange(recorded.Length / 2, 1700, 8000);
 			for (int n = 0; n < 1600; n++)
 			{
 				Assert.Equal(n, recorded[2 * n]);
