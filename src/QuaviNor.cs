@@ -532,9 +532,6 @@ namespace QuaviNor
     public sealed class YLineOut
     {
         private bool bRunning = false;
-        public YLineOut()
-        {
-        }
         public void Dispose()
         {
             NativeSound.CloseOutputStream();

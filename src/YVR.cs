@@ -23,7 +23,7 @@ namespace QuaviNor
 		/// </summary>
 		public static void SetLOWPASS(int value)
 		{
-			bass = Math.Max(0, Math.Min(100, value));
+			bass = value;
 		}
 
 		/// <summary>

@@ -64,12 +64,7 @@ namespace QuaviNor.GUI
 
 		private double Share
 		{
-			get
-			{
-				if (Maximum <= Minimum)
-					return 0;
-				return Math.Max(0, Math.Min(1, (position - Minimum) / (Maximum - Minimum)));
-			}
+			get { return Math.Max(0, Math.Min(1, (position - Minimum) / (Maximum - Minimum))); }
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

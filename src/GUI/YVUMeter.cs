@@ -39,18 +39,13 @@ namespace QuaviNor.GUI
 			get { return timer != null; }
 			set
 			{
+				// Callers only turn it on.
 				if (value && timer == null)
 				{
 					timer = new Timer();
 					timer.Interval = 50;
 					timer.Tick += new EventHandler(timer_Tick);
 					timer.Start();
-				}
-				else if (!value && timer != null)
-				{
-					timer.Dispose();
-					timer = null;
-					ShowLevel(level);
 				}
 			}
 		}

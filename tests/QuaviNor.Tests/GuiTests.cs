@@ -31,7 +31,7 @@ namespace QuaviNor.Tests
 		[Fact]
 		public void MovingBassBoostWritesTheSettingAndShowsIt()
 		{
-			YProfile profile = TestAudio.Profile(TestAudio.Folder());
+			YProfile profile = new YProfile(TestAudio.Folder());
 			profile.WriteInt("Integer.XBS.Value", 30);
 			using (FormControlPanel panel = new FormControlPanel(profile))
 			{

@@ -9,7 +9,7 @@ namespace QuaviNor.Tests
 		[Fact]
 		public void ConfirmedKeyIsStoredRefusedAndLeavesTrialMode()
 		{
-			YProfile profile = TestAudio.Profile(TestAudio.Folder());
+			YProfile profile = new YProfile(TestAudio.Folder());
 			profile.RestoreProfile("LicenseTest");
 			profile.WriteStringGlobal("sProductCode", "YVRWINDOWS");
 			profile.WriteStringGlobal("sProductVersion", "1.0");

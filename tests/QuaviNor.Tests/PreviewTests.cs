@@ -33,7 +33,7 @@ namespace QuaviNor.Tests
 		public void PreviewPlaysTheSongWithoutVocalsAndMovesMetersAndProgress()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			string source = TestAudio.Song(Path.Combine(folder, "song.wav"), 8000, 1, 1000, 440);
 			profile.WriteBool("bFileLoadedPreview", true);
 			profile.WriteBool("bRealtimePreview", true);
@@ -61,7 +61,7 @@ namespace QuaviNor.Tests
 		public void BeforeRemovalPlaysTheSongUnchanged()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			string source = TestAudio.Song(Path.Combine(folder, "song.wav"), 8000, 1, 1000, 440);
 			profile.WriteBool("bRealtimePreview", true);
 			profile.WriteBool("bVROnOff", false);

@@ -41,7 +41,7 @@ namespace QuaviNor.Tests
 		public void SavedFileKeepsTheSidesAndLosesTheCentre()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			profile.WriteInt("Integer.XBS.Value", 0);
 			string source = TestAudio.Song(Path.Combine(folder, "song.wav"), 44100, 1, 1000, 440);
 			string saved = Path.Combine(folder, "song.YVR.WAV");
@@ -64,7 +64,7 @@ namespace QuaviNor.Tests
 		public void BassBoostKeepsALowCentreToneOnlyWhenUp()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			string source = TestAudio.Song(Path.Combine(folder, "song.wav"), 44100, 1, 50, 440);
 			AudioFormat format;
 
@@ -83,7 +83,7 @@ namespace QuaviNor.Tests
 		public void TrialSaveStopsAt83Seconds()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			string source = TestAudio.Song(Path.Combine(folder, "long.wav"), 4000, 90, 300, 440);
 			string saved = Path.Combine(folder, "long.YVR.WAV");
 
@@ -96,7 +96,7 @@ namespace QuaviNor.Tests
 		public void CancelStopsTheSave()
 		{
 			string folder = TestAudio.Folder();
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			string source = TestAudio.Song(Path.Combine(folder, "long.wav"), 44100, 60, 300, 440);
 			string saved = Path.Combine(folder, "long.YVR.WAV");
 
@@ -117,7 +117,7 @@ namespace QuaviNor.Tests
 			string folder = TestAudio.Folder();
 			string notAFolder = Path.Combine(folder, "file");
 			File.WriteAllText(notAFolder, "");
-			using (FormVocalRemover form = new FormVocalRemover(TestAudio.Profile(folder)))
+			using (FormVocalRemover form = new FormVocalRemover(new YProfile(folder)))
 			{
 				MethodInfo isWritable = typeof(FormVocalRemover).GetMethod("IsWritable", BindingFlags.NonPublic | BindingFlags.Instance);
 				Assert.False((bool)isWritable.Invoke(form, new object[] { Path.Combine(notAFolder, "song.YVR.WAV") }));

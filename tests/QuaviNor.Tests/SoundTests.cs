@@ -21,7 +21,7 @@ namespace QuaviNor.Tests
 			string folder = TestAudio.Folder();
 			string lineIn = TestAudio.Wave(Path.Combine(folder, "in.wav"), 8000, 2, 0.2, (n, c) => c == 0 ? n : -n);
 			Environment.SetEnvironmentVariable("QUAVINOR_LINE_IN", lineIn);
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			ManualResetEvent done = new ManualResetEvent(false);
 			profile.Notify_DoneEvent += delegate { done.Set(); };
 
@@ -51,7 +51,7 @@ namespace QuaviNor.Tests
 			string folder = TestAudio.Folder();
 			string lineIn = TestAudio.Wave(Path.Combine(folder, "in.wav"), 8000, 2, 1, (n, c) => c == 0 ? 16384 : -8192);
 			Environment.SetEnvironmentVariable("QUAVINOR_LINE_IN", lineIn);
-			QuaviNorRecorder recorder = new QuaviNorRecorder(TestAudio.Profile(folder), new AudioFormat(16, 2, 8000, false));
+			QuaviNorRecorder recorder = new QuaviNorRecorder(new YProfile(folder), new AudioFormat(16, 2, 8000, false));
 			List<CallBackParam> peaks = new List<CallBackParam>();
 			int bytes = 0;
 			ManualResetEvent done = new ManualResetEvent(false);
@@ -80,7 +80,7 @@ namespace QuaviNor.Tests
 			string file = TestAudio.Wave(Path.Combine(folder, "song.wav"), 8000, 2, 0.5, (n, c) => c == 0 ? 1000 : 3000);
 			string lineOut = Path.Combine(folder, "out.wav");
 			Environment.SetEnvironmentVariable("QUAVINOR_LINE_OUT", lineOut);
-			YProfile profile = TestAudio.Profile(folder);
+			YProfile profile = new YProfile(folder);
 			ManualResetEvent done = new ManualResetEvent(false);
 			profile.Notify_DoneEvent += delegate { done.Set(); };
 

@@ -21,11 +21,6 @@ namespace QuaviNor.Tests
 			return folder;
 		}
 
-		public static YProfile Profile(string folder)
-		{
-			return new YProfile(folder);
-		}
-
 		/// <summary>
 		/// Writes a 16-bit WAV whose sample for frame n and channel c is sample(n, c).
 		/// </summary>
