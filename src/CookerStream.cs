@@ -58,14 +58,14 @@ namespace QuaviNor
       //TRIAL VERSION을 위한 핵
       if(profile.GetBoolGlobal("bLicense", false) == true)
       {
-        size = sourceStream.read(in_buffer, nOffset, in_buffer.Length);
+        size = sourceStream.read(in_buffer, 0, in_buffer.Length);
       }
       else
       {        
         // Checked before reading, so the last buffer may run past the limit by up to nLength
         // bytes.
         if(fileReadLength > tryLength) return -1;
-        size = sourceStream.read(in_buffer, nOffset, in_buffer.Length);
+        size = sourceStream.read(in_buffer, 0, in_buffer.Length);
       }
 
       if(size > 0)
@@ -75,11 +75,11 @@ namespace QuaviNor
           // The lowpass setting is reread on every buffer so profile changes apply mid-stream.
           UpdateCooker();
           YVR.VR(in_buffer, size, cook_buffer, 0);
-          System.Array.Copy(cook_buffer, nOffset, abData, nOffset, size);
+          System.Array.Copy(cook_buffer, 0, abData, nOffset, size);
         }
         else
         {
-          System.Array.Copy(in_buffer, nOffset, abData, nOffset, size);
+          System.Array.Copy(in_buffer, 0, abData, nOffset, size);
         }
         fileReadLength += size;
       }

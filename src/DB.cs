@@ -302,6 +302,7 @@ namespace QuaviNor {
         /// its siblings.
         /// </summary>
         public void InsertRecord(string folderfile, string rootfolder, string ProductName) {
+            FileStream fs = null;
             try {
                 if (Directory.Exists(folderfile)) {
                     string folderfilefolder = folderfile;
@@ -317,10 +318,11 @@ namespace QuaviNor {
                     }
                 } else {
                     string folderfilefile = folderfile;
-                    FileStream fs = new FileStream(folderfilefile, FileMode.Open, FileAccess.Read);
+                    fs = new FileStream(folderfilefile, FileMode.Open, FileAccess.Read);
                     string folder = Path.GetDirectoryName(folderfilefile);
                     // rootfolder must be a prefix of every path, because its length is simply cut
-                    // off the front.
+                    // off the front. A trailing separator is left out of it, as it is of folder.
+                    rootfolder = rootfolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                     folder = folder.Remove(0, rootfolder.Length);
                     Guid guid = Guid.Empty;
                     guid = Guid.NewGuid();
@@ -347,7 +349,10 @@ namespace QuaviNor {
 
                     fs.Close();
                 }
-            } catch { }
+            } catch { } finally {
+                if (fs != null)
+                    fs.Close();
+            }
         }
 
         /// <summary>

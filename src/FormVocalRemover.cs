@@ -329,20 +329,24 @@ namespace QuaviNor
         }
 
         /// <summary>
-        /// Runs on the YSil thread and never returns. It turns update signals from the profile into
-        /// UI refreshes on the form's thread. Invoke blocks until OnUI_Update_Event has finished,
-        /// so at most one refresh is queued at a time.
+        /// Runs on the YSil thread until the form is disposed. It turns update signals from the
+        /// profile into UI refreshes on the form's thread. Invoke blocks until OnUI_Update_Event
+        /// has finished, so at most one refresh is queued at a time.
         /// </summary>
         public void Run()
         {
             while (true)
             {
-                // Reset clears any signal that arrived while the previous Invoke ran. Several
-                // updates in a row then lead to a single refresh, which reads the latest meter and
-                // progress values.
-                waitEvent.Reset();
+                // Several updates in a row lead to a single refresh, which reads the latest meter
+                // and progress values; a signal that arrives while Invoke runs brings another.
                 waitEvent.WaitOne();
-                this.Invoke(new EventDelegate(OnUI_Update_Event), new Object[] { 1, 2, 3 });
+                waitEvent.Reset();
+                if (IsDisposed) return;
+                try
+                {
+                    this.Invoke(new EventDelegate(OnUI_Update_Event), new Object[] { 1, 2, 3 });
+                }
+                catch (Exception) { };
             }
         }
 
@@ -776,11 +780,27 @@ namespace QuaviNor
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                // A player still running (the window closed from the menu or with Alt+F4) is stopped, the profile
+                // lets go of this form, and the update thread wakes to see it disposed and end.
+                if (PLAY)
+                {
+                    player.Stop();
+                }
+                profile.Notify_Event -= new EventHandler(profile_Notify_Event);
+                profile.Notify_UpdateEvent -= new EventHandler(profile_Notify_UI_Update_Event);
+                profile.Notify_DoneEvent -= new EventHandler(profile_Notify_UI_Done_Event);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                waitEvent.Set();
+            }
         }
 
         private void InitializeComponent()

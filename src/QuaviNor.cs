@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Win32;
 using System.Collections;
+using System.Threading;
 
 using Microsoft.Win32.SafeHandles;
 using System.Runtime.InteropServices;
@@ -106,10 +107,13 @@ namespace QuaviNor
             try
             {
                 fs.Read(by, 0, by.Length);
-                fs.Close();
             }
             catch
             {
+            }
+            finally
+            {
+                fs.Close();
             }
 
             //将信息反序列化
@@ -118,6 +122,8 @@ namespace QuaviNor
             {
                 _stream = new MemoryStream(by);
                 IFormatter iformatter = new BinaryFormatter();
+                // The file lies in a folder that every user shares, so only the table is built from it.
+                iformatter.Binder = new YProfileBinder();
                 profile0 = (Hashtable)iformatter.Deserialize(_stream);
                 profile = System.Collections.Hashtable.Synchronized(profile0);
             }
@@ -144,8 +150,14 @@ namespace QuaviNor
 
             //将byte[]信息写入文件  
             Stream fileStream = new FileStream(profilename, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
-            fileStream.Write(by, 0, by.Length);
-            fileStream.Close();
+            try
+            {
+                fileStream.Write(by, 0, by.Length);
+            }
+            finally
+            {
+                fileStream.Close();
+            }
         }
 
         public bool GetBoolGlobal(string key)
@@ -494,6 +506,23 @@ namespace QuaviNor
         #endregion       
     }
 
+    /// <summary>
+    /// Lets the profile's deserializer build only its table, plain or synchronized; the values,
+    /// strings and primitives, need no binding. Any other type makes Deserialize throw.
+    /// </summary>
+    sealed class YProfileBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (Type type in new Type[] { typeof(Hashtable), Hashtable.Synchronized(new Hashtable()).GetType() })
+            {
+                if (type.FullName == typeName)
+                    return type;
+            }
+            throw new SerializationException(typeName);
+        }
+    }
+
     public sealed class YLineIn
     {
         private bool bRunning = false;
@@ -587,13 +616,13 @@ namespace QuaviNor
         public double[] Dequeue()
         {
             double[] ret = (double[])que.Dequeue();
-            queueSizeInSamples -= ret.Length;
+            Interlocked.Add(ref queueSizeInSamples, -ret.Length);
             return ret;
         }
         public void Enqueue(double[] data)
         {
             que.Enqueue(data);
-            queueSizeInSamples += data.Length;
+            Interlocked.Add(ref queueSizeInSamples, data.Length);
         }
 
         public void Read(double[] buffer,int offset,int length)
@@ -602,7 +631,7 @@ namespace QuaviNor
             {
                 //没有缓存数据，整个数组装入
                 double[] values = (double[])que.Dequeue();
-                queueSizeInSamples -= values.Length;
+                Interlocked.Add(ref queueSizeInSamples, -values.Length);
 
                 if (values.Length > length)
                 {
@@ -668,7 +697,7 @@ namespace QuaviNor
         public void Write(double[] buffer)
         {
             que.Enqueue(buffer);
-            queueSizeInSamples += buffer.Length;
+            Interlocked.Add(ref queueSizeInSamples, buffer.Length);
         }
     }
 }

@@ -55,10 +55,11 @@ namespace QuaviNor
 
       public void Stop()
       {
-         // recorder is created in Run, so Stop must come after the thread has started.
-         // recorder.stop wakes a blocked readBLIO so the loop can drain and end.
+         // recorder is created in Run; a Stop before then leaves it unstarted, so the loop ends
+         // at once. recorder.stop wakes a blocked readBLIO so the loop can drain and end.
          this.stop = true;
-         recorder.stop();
+         if (recorder != null)
+            recorder.stop();
       }
 
       private void RecordLoop()
@@ -78,7 +79,8 @@ namespace QuaviNor
          {
             recorder.open(profile.GetInt("waveInDeviceId", 0), audioFormat.getChannels(), audioFormat.getSampleRate(), audioFormat.getSampleSizeInBits()); // header must be open before record OPEN in play
          }
-         recorder.start();
+         if (!stop)
+            recorder.start();
 
          CallBackParam pm;
          pm = new CallBackParam();
@@ -174,9 +176,10 @@ namespace QuaviNor
       {
          // A block that would take the queue past MaxQueSizeInBytes is dropped whole and raises no
          // event. 10,000,000 bytes is about 56 s of 16-bit stereo at 44100 Hz.
-         if (MaxQueSizeInBytes >= (dataQ.QueueSizeInBytes() + p1.Length))
+         if (MaxQueSizeInBytes >= (dataQ.QueueSizeInBytes() + p2))
          {
-            dataQ.Enqueue(p1);
+            // Only the p2 valid bytes of the block are queued.
+            dataQ.Write(p1, 0, p2);
             ea.p1 = p1;
             ea.p2 = p2;
             ea.p3 = p3;

@@ -141,7 +141,7 @@ namespace QuaviNor
 					}
 				}
 				// abort save
-				stop = profile.GetBool("saveCancelTrueFalse", false);
+				stop = stop || profile.GetBool("saveCancelTrueFalse", false);
 			}
 
 			// The surplus part

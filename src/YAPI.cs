@@ -327,6 +327,9 @@ namespace QuaviNor
 				while (true)
 				{
 					byte[] readBuffer = br.ReadBytes(chunk.Length);
+					// A short read is the end of the stream: the chunk is not there.
+					if (readBuffer.Length < chunk.Length)
+						break;
 					if (FullCompare(readBuffer, 0, chunk))
 					{
 						bFound = true;
@@ -336,6 +339,8 @@ namespace QuaviNor
 					if (isBigEndian)
 					{
 						byte[] intBytes = br.ReadBytes(4);
+						if (intBytes.Length < 4)
+							break;
 						size = YAPI.BigStreamInt(intBytes);
 					}
 					else
@@ -355,9 +360,9 @@ namespace QuaviNor
 
 		/// <summary>
 		/// Scans byte by byte from the stream's current position, so it also finds IDs that are not
-		/// on a chunk boundary. The queue holds a window of chunk.Length bytes: when the first byte
-		/// differs, the other bytes go back into the queue and one new byte is read, so "xdat"
-		/// followed by "a" becomes "data".
+		/// on a chunk boundary. The queue holds a window of chunk.Length bytes: when it is not the
+		/// ID, the bytes after the first go back into the queue and one new byte is read, so "xdat"
+		/// followed by "a" becomes "data", and so does "ddat" followed by "a".
 		/// </summary>
 		public static bool SearchChunk(BinaryReader br, byte[] chunk)
 		{
@@ -374,6 +379,9 @@ namespace QuaviNor
 						int length = chunk.Length - searchQueue.QueueSizeInBytes();
 						byte[] buffer = new byte[length];
 						buffer = br.ReadBytes(length);
+						// The stream ended before the window could be filled.
+						if (buffer.Length < length)
+							break;
 						searchQueue.Enqueue(buffer);
 					}
 					byte[] readBuffer = new byte[chunk.Length];
@@ -386,10 +394,7 @@ namespace QuaviNor
 							break;
 						}
 					}
-					else
-					{
-						searchQueue.Write(readBuffer, 1, readBuffer.Length - 1);
-					}
+					searchQueue.Write(readBuffer, 1, readBuffer.Length - 1);
 				}
 			}
 			catch (System.IO.IOException)
@@ -511,11 +516,12 @@ namespace QuaviNor
 				{
 					for (int i = 0; i < outBytes.Length; ++i)
 					{
-						conv = ins[2 * i];
-						conv += ins[2 * i + 1];
+						// Signed 8-bit samples are averaged as -128..127.
+						conv = bSigned8bit ? (int)(sbyte)ins[2 * i] : ins[2 * i];
+						conv += bSigned8bit ? (int)(sbyte)ins[2 * i + 1] : ins[2 * i + 1];
 						conv /= 2;
 
-						outBytes[i] = (byte)conv;
+						outBytes[i] = (byte)(int)conv;
 					}
 				}
 				return outBytes;
@@ -759,6 +765,8 @@ namespace QuaviNor
 				{
 					retVal = 0;
 				}
+				// Closing the response hands its connection back for the next request.
+				httpWebResponse.Close();
 
 				retVal = 3;
 

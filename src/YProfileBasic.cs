@@ -109,9 +109,12 @@ namespace QuaviNor
                 try
                 {
                     fso.Read(byData, 0, byData.Length);
-				    fso.Close();
                 }
                 catch { }
+                finally
+                {
+                    fso.Close();
+                }
 
                 MemoryStream ms = null;
                 try
@@ -149,8 +152,14 @@ namespace QuaviNor
 					profilename, FileMode.Create,
 					FileAccess.Write, FileShare.None );
 
-			strm.Write( byData, 0, byData.Length );
-			strm.Close();
+			try
+			{
+				strm.Write( byData, 0, byData.Length );
+			}
+			finally
+			{
+				strm.Close();
+			}
 		}
 
 		//***
@@ -469,7 +478,8 @@ namespace QuaviNor
 					catch
 					{
 						profile.Remove( key );
-						ret = "";
+						profile.Add( key, value );
+						ret = value;
 					}
 				}
 				else

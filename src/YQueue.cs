@@ -8,6 +8,7 @@
 using System;
 using System.Collections;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace QuaviNor
@@ -45,14 +46,14 @@ namespace QuaviNor
 		public byte[] Dequeue()
 		{
 			byte[] outBytes = (byte[])que.Dequeue();
-			queueSizeInBytes -= outBytes.Length;
+			Interlocked.Add(ref queueSizeInBytes, -outBytes.Length);
 			return outBytes;
 		}
 
 		public void Enqueue(byte[] data)
 		{
 			que.Enqueue(data);
-			queueSizeInBytes += data.Length;
+			Interlocked.Add(ref queueSizeInBytes, data.Length);
 		}
 
 		/// <summary>
@@ -67,7 +68,7 @@ namespace QuaviNor
 			if (readBufferSize == 0)
 			{
 				byte[] outBytes = (byte[])que.Dequeue();
-				queueSizeInBytes -= outBytes.Length;
+				Interlocked.Add(ref queueSizeInBytes, -outBytes.Length);
 				if (outBytes.Length > length)
 				{
 					Array.Copy(outBytes, 0, buffer, offset, length);
@@ -137,7 +138,7 @@ namespace QuaviNor
 		public void Write(byte[] buffer)
 		{
 			que.Enqueue(buffer);
-			queueSizeInBytes += buffer.Length;
+			Interlocked.Add(ref queueSizeInBytes, buffer.Length);
 		}
 	}
 }

@@ -52,7 +52,9 @@ namespace QuaviNor
 				return;
 			}
 			stop		= true;
-			recorder.stop();
+			// Before RecordLoop creates the recorder, the flag alone ends the loop.
+			if (recorder != null)
+				recorder.stop();
 		}
 
 		///<summary>

@@ -3,8 +3,8 @@ using System.Net.Sockets;
 namespace QuaviNor
 {
 	/// <summary>
-	/// Echoes data back until a buffer starts with byte 21 or any error occurs, then closes the
-	/// socket.
+	/// Echoes data back until a buffer starts with byte 21, the client closes its side or any
+	/// error occurs, then closes the socket.
 	/// </summary>
 	internal class YSocketSil : YRunnable
 	{
@@ -24,12 +24,12 @@ namespace QuaviNor
 
 				while(true)
 				{
-					ns.Read(bytes, 0, bytes.Length);
+					int count = ns.Read(bytes, 0, bytes.Length);
 					
-					if(bytes[0] == 21)
+					if(count == 0 || bytes[0] == 21)
 						break;
 
-					ns.Write(bytes, 0, bytes.Length );
+					ns.Write(bytes, 0, count );
 
 				}
 			}

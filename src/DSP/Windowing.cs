@@ -49,7 +49,7 @@ namespace QuaviNor.DSP
 				case WindowType.Bartlett:    // triangular window
 					int b;					
 					// The weight falls linearly from 1 at b=0 to 0 at b=-nSamp/2.
-					for(b=-nSamp/2;b<nSamp/2;b++)
+					for(b=-nSamp/2;b<nSamp-nSamp/2;b++)
 					{
 						n=b+nSamp/2;
 						if( b>=0 && b<=nSamp/2 )
@@ -69,7 +69,7 @@ namespace QuaviNor.DSP
 
 				case WindowType.Hanning: //Hanning Window
 					int m;
-					for(m=-nSamp/2;m<nSamp/2;m++)
+					for(m=-nSamp/2;m<nSamp-nSamp/2;m++)
 					{
 						n=m+nSamp/2;
 						// m=0 (the middle sample) gets weight 1, while m=-nSamp/2 gets cos(-pi)
@@ -80,7 +80,7 @@ namespace QuaviNor.DSP
 
 				case WindowType.Hamming:	/* Hamming window */
 					int o;					
-					for(o=-nSamp/2; o<nSamp/2; o++)
+					for(o=-nSamp/2; o<nSamp-nSamp/2; o++)
 					{
 						n=o+nSamp/2;
 						// The edge weight is 0.54-0.46 = 0.08 rather than 0.
@@ -120,7 +120,7 @@ namespace QuaviNor.DSP
 
 				case WindowType.Bartlett:    // triangular window
 					int b;					
-					for(b=-nSamp/2;b<nSamp/2;b++)
+					for(b=-nSamp/2;b<nSamp-nSamp/2;b++)
 					{
 						n=b+nSamp/2;
 						if( b>=0 && b<=nSamp/2 )
@@ -140,7 +140,7 @@ namespace QuaviNor.DSP
 
 				case WindowType.Hanning: //Hanning Window
 					int m;
-					for(m=-nSamp/2;m<nSamp/2;m++)
+					for(m=-nSamp/2;m<nSamp-nSamp/2;m++)
 					{
 						n=m+nSamp/2;
 						_w1[n] = values[n]*(0.5d + 0.5d * Math.Cos((2.0d * System.Math.PI * m)/(double)nSamp));
@@ -149,7 +149,7 @@ namespace QuaviNor.DSP
 
 				case WindowType.Hamming:	/* Hamming window */
 					int o;					
-					for(o=-nSamp/2; o<nSamp/2; o++)
+					for(o=-nSamp/2; o<nSamp-nSamp/2; o++)
 					{
 						n=o+nSamp/2;
 						_w1[n] = values[n]*(0.54d + 0.46d * Math.Cos((2.0d * System.Math.PI * o)/(double)nSamp ) );

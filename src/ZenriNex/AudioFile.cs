@@ -116,13 +116,13 @@ namespace QuaviNor.ZenriNex
 		}
 
 		/// <summary>
-		/// The count from read(b) is ignored, so when nothing is read the fresh zeroed array makes
-		/// this return 0.
+		/// Returns the next byte, or -1 at the end of the data.
 		/// </summary>
 		public int read()
 		{
 			byte[] b = new byte[1];
-			read(b);
+			if (read(b) == -1)
+				return -1;
 			return b[0];
 		}
 
@@ -196,7 +196,7 @@ namespace QuaviNor.ZenriNex
 			{
 				return retval;
 			}
-			dd = YAPI.Double2Byte(buffer, buffer.Length);
+			Array.Copy(YAPI.Double2Byte(buffer, buffer.Length), ddoff, dd, ddoff, retval / 2);
 			return retval / 2;
 
 		}
@@ -320,7 +320,8 @@ namespace QuaviNor.ZenriNex
 		public int read()
 		{
 			byte[] b = new byte[1];
-			read(b);
+			if (read(b) == -1)
+				return -1;
 			return b[0];
 		}
 
@@ -442,9 +443,9 @@ namespace QuaviNor.ZenriNex
 				return -1;
 			}
 
-			// The byte count uses nBlockAlign (a whole frame) per requested value, and the decode
-			// loop takes samples values from the start of b; for mono 16-bit that is 2 bytes each.
-			int step = wfx.nBlockAlign;
+			// The byte count uses the bytes of one value, as the decode loop takes samples values
+			// from the start of b; for 16-bit that is 2 bytes each.
+			int step = wfx.wBitsPerSample / 8;
 
 			int len = step * samples;
 			byte[] b = new byte[len];

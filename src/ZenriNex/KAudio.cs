@@ -53,7 +53,9 @@ namespace QuaviNor.ZenriNex
 		public int read()
 		{
 			byte[] bs = new byte[1];
-			read(bs);
+			// -1 marks the end of the data.
+			if (read(bs) == -1)
+				return -1;
 			return bs[0];
 		}
 

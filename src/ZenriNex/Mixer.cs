@@ -73,14 +73,19 @@ namespace QuaviNor.ZenriNex {
         }
 
         /// <summary>
-        /// Writes len bytes from the start of the specified byte array to this file output stream; off is not used.
+        /// Writes len bytes from the specified byte array starting at offset off to this file output stream.
         /// </summary>
         /// <param name="b"></param>
         /// <param name="off"></param>
         /// <param name="len"></param>
         public int write(byte[] b, int off, int len) {
-            // Bytes always start at index 0, so write(b, 100, 50) writes b[0] to b[49]. The result
-            // is len, whatever FileWrite did.
+            // FileWrite writes from index 0, so a slice at another offset is copied first; write(b,
+            // 100, 50) writes b[100] to b[149]. FileWrite throws on failure, so the result is len.
+            if (off != 0) {
+                byte[] slice = new byte[len];
+                System.Array.Copy(b, off, slice, 0, len);
+                b = slice;
+            }
             outStream.Write(b, len);
             return len;
         }

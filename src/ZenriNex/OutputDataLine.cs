@@ -22,7 +22,10 @@ namespace QuaviNor.ZenriNex
 		}
 		public void write(byte[] b, int off, int len)
 		{
-			line.write(b);
+			// The line plays whole arrays, so the len bytes at off go in an array of their own.
+			byte[] data = new byte[len];
+			System.Array.Copy(b, off, data, 0, len);
+			line.write(data);
 		}
 
 		public void stop()
