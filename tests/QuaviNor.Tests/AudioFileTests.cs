@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using QuaviNor.ZenriNex;
 using Xunit;
 
@@ -89,6 +91,62 @@ namespace QuaviNor.Tests
 			Assert.Equal(10, stream.LoopRead(next, 0, next.Length));
 			Assert.Equal(new byte[] { 0, 0, 1, 0, 2, 0, 3, 0, 4, 0 }, next);
 			stream.close();
+		}
+
+		[Fact]
+		public void DataChunkIsFoundAfterAStrayByteAndItsLackIsRefused()
+		{
+			string folder = TestAudio.Folder();
+			byte[] wave = File.ReadAllBytes(TestAudio.Wave(Path.Combine(folder, "ramp.wav"), 8000, 1, 0.01, (n, c) => n));
+			// An empty "junk" chunk followed by one stray byte 'd' stands before "data".
+			string stray = Path.Combine(folder, "stray.wav");
+			File.WriteAllBytes(stray, wave.Take(36).Concat(Encoding.ASCII.GetBytes("junk\0\0\0\0d")).Concat(wave.Skip(36)).ToArray());
+			AudioFormat format;
+			short[] samples = TestAudio.Samples(stray, out format);
+			Assert.Equal(Enumerable.Range(0, 80).Select(n => (short)n), samples);
+
+			string noData = Path.Combine(folder, "nodata.wav");
+			File.WriteAllBytes(noData, wave.Take(36).ToArray());
+			Assert.NotEqual(0, new AudioInputStream().Open(noData));
+			using (BinaryReader reader = new BinaryReader(File.OpenRead(noData)))
+			{
+				Assert.False(YAPI.FindChunk(reader, Encoding.ASCII.GetBytes("data"), false));
+				Assert.False(YAPI.SearchChunk(reader, Encoding.ASCII.GetBytes("data")));
+			}
+		}
+
+		[Fact]
+		public void SampleAndByteReadsFollowTheFile()
+		{
+			string folder = TestAudio.Folder();
+			string file = TestAudio.Wave(Path.Combine(folder, "stereo.wav"), 8000, 2, 0.01, (n, c) => c == 0 ? n : n + 2);
+			AudioInputStream stream = new AudioInputStream(file);
+			double[] values = new double[8];
+			Assert.Equal(4, stream.ReadDouble(values, 2, 4));
+			Assert.Equal(new double[] { 0, 0, 0, 2, 1, 3, 0, 0 }, values);
+			stream.close();
+
+			AudioInputMono16Stream mono = new AudioInputMono16Stream(file);
+			short[] samples = new short[4];
+			Assert.Equal(2, mono.LoopReadInt16Mono(samples, 0, 2));
+			Assert.Equal(2, mono.LoopReadInt16Mono(samples, 2, 2));
+			Assert.Equal(new short[] { 1, 2, 3, 4 }, samples);
+			mono.close();
+
+			string single = TestAudio.Wave(Path.Combine(folder, "single.wav"), 8000, 1, 1 / 8000.0, (n, c) => 0x0201);
+			InputStream input = new InputStream(single);
+			AudioInputStream audio = new AudioInputStream(single);
+			Assert.Equal(new[] { 1, 2, -1 }, new[] { input.read(), input.read(), input.read() });
+			Assert.Equal(new[] { 1, 2, -1 }, new[] { audio.read(), audio.read(), audio.read() });
+			input.close();
+			audio.close();
+		}
+
+		[Fact]
+		public void SignedEightBitStereoAveragesToMono()
+		{
+			byte[] mono = YAPI.ByteStreamMonoStereoConvert(new byte[] { 100, unchecked((byte)-100), unchecked((byte)-100), unchecked((byte)-50) }, 2, 8, 1, true);
+			Assert.Equal(new byte[] { 0, unchecked((byte)-75) }, mono);
 		}
 	}
 }

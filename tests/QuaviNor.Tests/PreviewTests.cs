@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using QuaviNor.ZenriNex;
 using Xunit;
@@ -68,6 +69,19 @@ namespace QuaviNor.Tests
 
 			AudioFormat format;
 			Assert.Equal(TestAudio.Samples(source, out format), Preview(profile, folder, source));
+		}
+
+		[Fact]
+		public void CookerStreamPutsWhatItReadsAtTheOffset()
+		{
+			string folder = TestAudio.Folder();
+			string file = TestAudio.Wave(Path.Combine(folder, "ramp.wav"), 8000, 2, 0.1, (n, c) => 2 * n + c);
+			byte[] expected = new byte[400];
+			new AudioInputStream(file).read(expected, 0, expected.Length);
+			byte[] buffer = new byte[500];
+			Assert.Equal(400, new CookerStream(new YProfile(folder), new AudioInputStream(file)).read(buffer, 100, 400));
+			Assert.Equal(new byte[100], buffer.Take(100));
+			Assert.Equal(expected, buffer.Skip(100));
 		}
 	}
 }

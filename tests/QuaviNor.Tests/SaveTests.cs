@@ -126,5 +126,22 @@ namespace QuaviNor.Tests
 				Assert.False(File.Exists(Path.Combine(folder, "song.YVR.WAV")));
 			}
 		}
+
+		[Fact]
+		public void StopDuringTheSaveEndsIt()
+		{
+			string folder = TestAudio.Folder();
+			YProfile profile = new YProfile(folder);
+			string saved = Path.Combine(folder, "long.YVR.WAV");
+			profile.WriteString("OpenFileName", TestAudio.Song(Path.Combine(folder, "long.wav"), 8000, 20, 300, 440));
+			profile.WriteString("SaveFileName", saved);
+			VRSave save = new VRSave(profile);
+			ManualResetEvent done = new ManualResetEvent(false);
+			save.Notify_Save_Update_Event += delegate { save.Stop(); };
+			save.Notify_Save_Done_Event += delegate { done.Set(); };
+			save.Start();
+			Assert.True(done.WaitOne(20000));
+			Assert.InRange(new AudioInputStream(saved).GetFileDuration() / 1e7, 0.05, 1);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using QuaviNor.ZenriNex;
 using Xunit;
@@ -92,6 +93,79 @@ namespace QuaviNor.Tests
 			Assert.Equal(1, format.getChannels());
 			Assert.Equal(4000, played.Length);
 			Assert.All(played, sample => Assert.Equal(2000, sample));
+		}
+
+		[Fact]
+		public void StopRightAfterStartEndsTheRecording()
+		{
+			string folder = TestAudio.Folder();
+			YProfile profile = new YProfile(folder);
+			AudioFormat format = new AudioFormat(16, 2, 8000, false);
+			ManualResetEvent recordDone = new ManualResetEvent(false), recorderDone = new ManualResetEvent(false);
+			profile.Notify_DoneEvent += delegate { recordDone.Set(); };
+			YRecord record = new YRecord(profile, format, Path.Combine(folder, "record.wav"));
+			record.Start();
+			record.Stop();
+			Assert.True(recordDone.WaitOne(5000));
+
+			QuaviNorRecorder recorder = new QuaviNorRecorder(profile, format);
+			recorder.Notify_DoneEvent += delegate { recorderDone.Set(); };
+			recorder.Start();
+			recorder.Stop();
+			Assert.True(recorderDone.WaitOne(5000));
+		}
+
+		[Fact]
+		public void RecorderQueuesOnlyTheValidBytesOfABlock()
+		{
+			Recorder recorder = new Recorder();
+			recorder.open(-1, 2, 8000, 16);
+			// The stand-in's own blocks stop, so that only the block below arrives.
+			NativeSound.CloseInputStream();
+			recorder.readRemain();
+			CallBackParam param = new CallBackParam();
+			typeof(Recorder).GetMethod("WaveInData", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(recorder, new object[] { new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 4, param });
+			Assert.Equal(new byte[] { 1, 2, 3, 4 }, recorder.readRemain());
+			recorder.Dispose();
+		}
+
+		[Fact]
+		public void LineOutPlaysTheSliceItIsGiven()
+		{
+			string lineOut = Path.Combine(TestAudio.Folder(), "out.wav");
+			Environment.SetEnvironmentVariable("QUAVINOR_LINE_OUT", lineOut);
+			OutputDataLine line = new OutputDataLine();
+			line.open(new AudioFormat(16, 1, 8000, false), 8);
+			line.start();
+			line.write(new byte[] { 9, 9, 1, 0, 2, 0, 9, 9 }, 2, 4);
+			line.stop();
+			line.close();
+			AudioFormat format;
+			Assert.Equal(new short[] { 1, 2 }, TestAudio.Samples(lineOut, out format));
+		}
+
+		[Fact]
+		public void QueuesCountWhatConcurrentThreadsPutAndTake()
+		{
+			YQueue bytes = new YQueue();
+			YDoubleQueue doubles = new YDoubleQueue();
+			ThreadStart putAndTake = () =>
+			{
+				for (int i = 0; i < 300000; i++)
+				{
+					bytes.Enqueue(new byte[1]);
+					doubles.Enqueue(new double[1]);
+					bytes.Dequeue();
+					doubles.Dequeue();
+				}
+			};
+			Thread other = new Thread(putAndTake);
+			other.Start();
+			putAndTake();
+			other.Join();
+			Assert.Equal(0, bytes.QueueSizeInBytes());
+			Assert.Equal(0, doubles.QueueSizeInSamples());
 		}
 	}
 }
