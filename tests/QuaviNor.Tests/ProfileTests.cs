@@ -14,7 +14,7 @@ namespace QuaviNor.Tests
 			string folder = TestAudio.Folder();
 			YProfile profile = new YProfile(folder);
 			profile.RestoreProfile("Test");
-			profile.WriteBoolGlobal("bLicense", false);
+			profile.WriteBoolGlobal("bVROnOff", true);
 			profile.WriteIntGlobal("MainX", 7);
 			profile.WriteDoubleGlobal("Gain", 0.5);
 			profile.WriteStringGlobal("sEmail", "user@example.com");
@@ -22,7 +22,7 @@ namespace QuaviNor.Tests
 
 			YProfile restored = new YProfile(folder);
 			restored.RestoreProfile("Test");
-			Assert.False(restored.GetBoolGlobal("bLicense", true));
+			Assert.True(restored.GetBoolGlobal("bVROnOff"));
 			Assert.Equal(7, restored.GetIntGlobal("MainX"));
 			Assert.Equal(0.5, restored.GetDoubleGlobal("Gain"));
 			Assert.Equal("user@example.com", restored.GetStringGlobal("sEmail"));
