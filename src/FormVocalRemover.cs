@@ -782,8 +782,8 @@ namespace QuaviNor
         {
             if (disposing)
             {
-                // A player still running (the window closed from the menu or with Alt+F4) is stopped, the profile
-                // lets go of this form, and the update thread wakes to see it disposed and end.
+                // A player still running (the window closed from the menu or with Alt+F4) is
+                // stopped, and the profile lets go of this form.
                 if (PLAY)
                 {
                     player.Stop();
@@ -797,6 +797,7 @@ namespace QuaviNor
                 components.Dispose();
             }
             base.Dispose(disposing);
+            // The update thread wakes to see the form disposed, and ends.
             if (disposing)
             {
                 waitEvent.Set();
