@@ -63,17 +63,10 @@ namespace QuaviNor
 			int count;
 			while (!stop && (count = cookerStream.read(buffer, 0, buffer.Length)) != -1)
 			{
-				// The line plays whole arrays, so a short last block goes in an array of its own.
-				byte[] block = buffer;
-				if (count < buffer.Length)
-				{
-					block = new byte[count];
-					Array.Copy(buffer, block, count);
-				}
-				line.write(block, 0, count);
+				line.write(buffer, 0, count);
 				readLength += count;
 
-				NativeSound.GetPeaks2(block, count, VU);
+				NativeSound.GetPeaks2(buffer, count, VU);
 				profile.WriteInt("VU[0]", VU[0]);
 				profile.WriteInt("VU[1]", VU[1]);
 				if (streamLength > 0)
