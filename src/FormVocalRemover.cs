@@ -450,7 +450,7 @@ namespace QuaviNor
                 {
                     // The fixed default save folder is created if it is missing before the name is
                     // joined to it.
-                    YAPI.YPathNotExitsThenCreateIt(saveLocation);
+                    YAPI.YPathNotExistsThenCreateIt(saveLocation);
                     saveFileName = Path.Combine(saveLocation, saveFileName);
                 }
 

@@ -32,7 +32,7 @@ namespace QuaviNor
             profile = System.Collections.Hashtable.Synchronized(profile0);
             myAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
             myAppDataPath = System.IO.Path.Combine(myAppDataPath, "QuaviNor");
-            YAPI.YPathNotExitsThenCreateIt(myAppDataPath);
+            YAPI.YPathNotExistsThenCreateIt(myAppDataPath);
         }
         public YProfile(string profilePath)
         {
@@ -40,7 +40,7 @@ namespace QuaviNor
             profile = System.Collections.Hashtable.Synchronized(profile0);
             myAppDataPath = profilePath;
             myAppDataPath = System.IO.Path.Combine(myAppDataPath, "QuaviNor");
-            YAPI.YPathNotExitsThenCreateIt(myAppDataPath);
+            YAPI.YPathNotExistsThenCreateIt(myAppDataPath);
         }
         public void Send_MsgEvent(object oThis, object oThat, string msg)
         {

@@ -9,8 +9,6 @@
  */
 using System;
 using System.IO;
-using YAPIOrigin = QuaviNor.YAPI;
-using YAPIExtended = QuaviNor.YAPI;
 using System.Windows.Forms;
 using System.Web;
 using System.Net;
@@ -26,8 +24,8 @@ namespace QuaviNor
 
 		public static string GetShortVersion(string fullVersion)
 		{
-			int fullVersionLength = fullVersion.LastIndexOf('.');
-			return fullVersion.Remove(fullVersionLength);
+			int lastDot = fullVersion.LastIndexOf('.');
+			return fullVersion.Remove(lastDot);
 		}
 
 		/// <summary>
@@ -35,7 +33,7 @@ namespace QuaviNor
 		/// returns true whenever it finishes, and exceptions from CreateDirectory propagate to the
 		/// caller.
 		/// </summary>
-		public static bool YPathNotExitsThenCreateIt(string path)
+		public static bool YPathNotExistsThenCreateIt(string path)
 		{
 			string pathRoot = System.IO.Path.GetPathRoot(path);
 			// Removing the root first keeps a drive or share prefix from being split into
@@ -117,9 +115,7 @@ namespace QuaviNor
 			int b2 = stream[2];
 			int b3 = stream[3];
 
-			int k = (b0 << 24) + (b1 << 16) + (b2 << 8) + b3;
-
-			return k;
+			return (b0 << 24) + (b1 << 16) + (b2 << 8) + b3;
 
 		}
 		public static byte[] BigStream(long n)
@@ -145,29 +141,29 @@ namespace QuaviNor
 		{
 			byte[] ieeeExtended = new byte[10];
 
-			short a = 0;
+			short shifts = 0;
 
-			// Shifts the rate left until bit 31 is set, counting shifts in a; 44100 (highest bit
+			// Shifts the rate left until bit 31 is set, counting shifts; 44100 (highest bit
 			// 15) needs 16 shifts and becomes 0xAC440000. Zero skips the loop and leaves a zero
 			// mantissa.
 			while ((SampleRate != 0) && ((SampleRate & 0x80000000) == 0))
 			{
-				++a;
+				++shifts;
 				SampleRate <<= 1;
 			}
 
 			// 0x401E is the bias 16383 plus 31, so subtracting the shift count gives the stored
 			// exponent: for 44100 it is 0x400E, and 0xAC440000 × 2^(0x400E - 16383 - 31) =
 			// 0xAC440000 × 2^-16 = 44100.
-			byte[] b1 = YAPIOrigin.BigStream((short)(0x401E - a)); // unsigned 2bytes
-			byte[] b2 = YAPIOrigin.BigStream(SampleRate); // signed 4bytes
+			byte[] exponent = BigStream((short)(0x401E - shifts)); // unsigned 2bytes
+			byte[] mantissaHigh = BigStream(SampleRate); // signed 4bytes
 			// The low 32 mantissa bits are always zero because an int rate fits entirely in the
 			// high 32.
-			byte[] b3 = YAPIOrigin.BigStream(0);// signed 4bytes
+			byte[] mantissaLow = BigStream(0);// signed 4bytes
 
-			Array.Copy(b1, 0, ieeeExtended, 0, 2);
-			Array.Copy(b2, 0, ieeeExtended, 2, 4);
-			Array.Copy(b3, 0, ieeeExtended, 6, 4);
+			Array.Copy(exponent, 0, ieeeExtended, 0, 2);
+			Array.Copy(mantissaHigh, 0, ieeeExtended, 2, 4);
+			Array.Copy(mantissaLow, 0, ieeeExtended, 6, 4);
 
 			return ieeeExtended;
 		}
@@ -219,10 +215,10 @@ namespace QuaviNor
 		/// (silence at 128) and two's-complement form (silence at 0); both directions give the same
 		/// result modulo 256, so 0x80 becomes 0x00 either way.
 		/// </summary>
-		public static void ConvertSignedUnsiged8Bit(byte[] buffer, bool bSinged)
+		public static void ConvertSignedUnsigned8Bit(byte[] buffer, bool bSigned)
 		{
 			byte[] outBuffer = new byte[buffer.Length];
-			if (bSinged)
+			if (bSigned)
 			{
 
 				for (int i = 0; i < buffer.Length; i++)
@@ -252,7 +248,7 @@ namespace QuaviNor
 			long hiMant = 0;
 			long loMant = 0;
 
-			double f80max = 3.4028234663852886E+38;
+			double f80max = float.MaxValue;
 
 			// BitConverter reads little-endian here, so each pair is copied in reverse order to
 			// obtain the big-endian 16-bit value.
@@ -264,24 +260,24 @@ namespace QuaviNor
 
 			tempBuffer[0] = data[3];
 			tempBuffer[1] = data[2];
-			long bitLo = BitConverter.ToUInt16(tempBuffer, 0);
+			long highWord = BitConverter.ToUInt16(tempBuffer, 0);
 			tempBuffer[0] = data[5];
 			tempBuffer[1] = data[4];
-			long bitHi = BitConverter.ToUInt16(tempBuffer, 0);
+			long lowWord = BitConverter.ToUInt16(tempBuffer, 0);
 
 			// Joining two 16-bit halves gives the top 32 mantissa bits in hiMant; the low 32 bits
 			// are built the same way in loMant.
-			hiMant = ((bitLo) << 16) | (bitHi);
+			hiMant = ((highWord) << 16) | (lowWord);
 
 			tempBuffer[0] = data[7];
 			tempBuffer[1] = data[6];
-			bitLo = BitConverter.ToUInt16(tempBuffer, 0);
+			highWord = BitConverter.ToUInt16(tempBuffer, 0);
 
 			tempBuffer[0] = data[9];
 			tempBuffer[1] = data[8];
-			bitHi = BitConverter.ToUInt16(tempBuffer, 0);
+			lowWord = BitConverter.ToUInt16(tempBuffer, 0);
 
-			loMant = ((bitLo) << 16) | (bitHi);
+			loMant = ((highWord) << 16) | (lowWord);
 
 
 			// All-zero input means 0.0; the all-ones exponent 0x7FFF returns the f80max constant
@@ -377,8 +373,7 @@ namespace QuaviNor
 						// Tops the window up only by the bytes it lacks: chunk.Length on the first
 						// pass, one byte after each shift.
 						int length = chunk.Length - searchQueue.QueueSizeInBytes();
-						byte[] buffer = new byte[length];
-						buffer = br.ReadBytes(length);
+						byte[] buffer = br.ReadBytes(length);
 						// The stream ended before the window could be filled.
 						if (buffer.Length < length)
 							break;
@@ -616,7 +611,7 @@ namespace QuaviNor
 
 			for (int i = 0; i < length; ++i)
 			{
-				outBytes[i] = ins[i] * (double)volume / 100;
+				outBytes[i] = ins[i] * volume / 100;
 			}
 			return outBytes;
 		}
@@ -706,7 +701,7 @@ namespace QuaviNor
 			{
 				down = ins[2 * i];
 				up = ins[2 * i + 1];
-				outBytes[i] = (float)((up << 8) + down);
+				outBytes[i] = (up << 8) + down;
 			}
 			return outBytes;
 		}
@@ -717,21 +712,19 @@ namespace QuaviNor
 		 * @param msg : 웹서버(Mobile) 로 전송할 메시지
 		 * @return 성공시 3, 실패시 0
 		 */
-		public static int POHP(string httpURL, string msg)
+		public static int HttpPost(string httpURL, string msg)
 		{
 			// Posts a fixed 1000-byte octet-stream body whose first byte is 11 and the rest zero,
 			// then reads the response.
 			try
 			{
-				int retVal = 0;
-
 				HttpWebRequest con = (HttpWebRequest)WebRequest.Create(httpURL);
 				con.Method = "POST";
 
 
 
 				byte[] bytes = new byte[1000];
-				bytes[0] = (byte)11;
+				bytes[0] = 11;
 
 
 
@@ -761,17 +754,10 @@ namespace QuaviNor
 						input.Close();
 					}
 				}
-				else
-				{
-					retVal = 0;
-				}
 				// Closing the response hands its connection back for the next request.
 				httpWebResponse.Close();
 
-				retVal = 3;
-
-
-				return retVal;
+				return 3;
 
 
 			}

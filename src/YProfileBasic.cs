@@ -33,7 +33,7 @@ namespace QuaviNor
 			profile = new Hashtable( StringComparer.CurrentCulture );
 			MyAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
 			MyAppDataPath = System.IO.Path.Combine(MyAppDataPath,"QuaviNor");
-			YAPI.YPathNotExitsThenCreateIt( MyAppDataPath );
+			YAPI.YPathNotExistsThenCreateIt( MyAppDataPath );
 		}
 
 		#region Notification system***

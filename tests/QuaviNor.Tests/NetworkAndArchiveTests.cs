@@ -73,7 +73,7 @@ namespace QuaviNor.Tests
 			answering.Start();
 			for (int i = 0; i < 4; i++)
 			{
-				Task<int> post = Task.Run(() => YAPI.POHP(url, ""));
+				Task<int> post = Task.Run(() => YAPI.HttpPost(url, ""));
 				Assert.True(post.Wait(10000));
 				Assert.Equal(3, post.Result);
 			}
