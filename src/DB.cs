@@ -151,8 +151,7 @@ namespace QuaviNor {
         /// this type's namespace. If that resource is missing, the stream is null and the next line
         /// throws.
         /// </summary>
-        public void CreateDB(string s1) {
-            string db = s1;
+        public void CreateDB(string db) {
             if (!System.IO.File.Exists(db)) {
                 System.Reflection.Assembly assemb = this.GetType().Assembly;
                 Stream s = assemb.GetManifestResourceStream(this.GetType(), accessVersion);
@@ -162,14 +161,14 @@ namespace QuaviNor {
                 s.Close();
                 MemoryStream ms = new MemoryStream(fdata, 0, fdata.Length, false, false);
                 GZipStream zipStream = new System.IO.Compression.GZipStream(ms, CompressionMode.Decompress);
-                byte[] entry = new byte[1000];
+                byte[] buffer = new byte[1000];
                 System.IO.FileStream fs = new System.IO.FileStream(db, System.IO.FileMode.Create);
                 // Decompressed data is copied in 1000-byte chunks until Read returns 0.
                 while (true) {
-                    int count = zipStream.Read(entry, 0, entry.Length);
+                    int count = zipStream.Read(buffer, 0, buffer.Length);
                     if (count <= 0)
                         break;
-                    fs.Write(entry, 0, count);
+                    fs.Write(buffer, 0, count);
                 }
                 fs.Close();
                 zipStream.Close();
@@ -305,9 +304,8 @@ namespace QuaviNor {
             FileStream fs = null;
             try {
                 if (Directory.Exists(folderfile)) {
-                    string folderfilefolder = folderfile;
-                    string[] folders = Directory.GetDirectories(folderfilefolder);
-                    string[] files = Directory.GetFiles(folderfilefolder);
+                    string[] folders = Directory.GetDirectories(folderfile);
+                    string[] files = Directory.GetFiles(folderfile);
                     ArrayList arrList = new ArrayList();
                     arrList.AddRange(folders);
                     arrList.AddRange(files);
@@ -317,33 +315,30 @@ namespace QuaviNor {
                         InsertRecord(file, rootfolder, ProductName);
                     }
                 } else {
-                    string folderfilefile = folderfile;
-                    fs = new FileStream(folderfilefile, FileMode.Open, FileAccess.Read);
-                    string folder = Path.GetDirectoryName(folderfilefile);
+                    fs = new FileStream(folderfile, FileMode.Open, FileAccess.Read);
+                    string folder = Path.GetDirectoryName(folderfile);
                     // rootfolder must be a prefix of every path, because its length is simply cut
                     // off the front. A trailing separator is left out of it, as it is of folder.
                     rootfolder = rootfolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                     folder = folder.Remove(0, rootfolder.Length);
-                    Guid guid = Guid.Empty;
-                    guid = Guid.NewGuid();
+                    Guid guid = Guid.NewGuid();
 
-                    string s1 = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                    string s2 = Path.GetDirectoryName(s1);
-                    string s5 = s2;
-                    string s6 = Path.Combine(s5, "QuaviNorArchive_");
-                    DirectoryInfo dirInfo = new DirectoryInfo(s6);
+                    string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+                    string exeFolder = Path.GetDirectoryName(exePath);
+                    string archiveFolder = Path.Combine(exeFolder, "QuaviNorArchive_");
+                    DirectoryInfo dirInfo = new DirectoryInfo(archiveFolder);
                     if (!dirInfo.Exists) {
                         dirInfo.Create();
                         dirInfo.Refresh();
                     }
-                    string s7 = Path.Combine(s6, guid.ToString());
-                    System.IO.File.Copy(folderfilefile, s7);
-                    string txtfile = s7 + ".txt";
+                    string archiveFile = Path.Combine(archiveFolder, guid.ToString());
+                    System.IO.File.Copy(folderfile, archiveFile);
+                    string txtfile = archiveFile + ".txt";
                     FileStream fs2 = new FileStream(txtfile, FileMode.Create, FileAccess.ReadWrite);
                     StreamWriter sw = new StreamWriter(fs2);
-                    sw.WriteLine(folderfilefile);
+                    sw.WriteLine(folderfile);
                     // For example, rootfolder "C:\a" and file "C:\a\b\c.wav" give "\b\c.wav".
-                    string rfolder = folderfilefile.Remove(0, rootfolder.Length);
+                    string rfolder = folderfile.Remove(0, rootfolder.Length);
                     sw.Write(rfolder);
                     sw.Close();
 
@@ -429,7 +424,7 @@ namespace QuaviNor {
             OdbcConnection cn = new OdbcConnection(this.strConnect);
             try {
                 cn.Open();
-                string strSQL = string.Format("SELECT [image] from PROFILES where [name] = ?");
+                string strSQL = "SELECT [image] from PROFILES where [name] = ?";
                 OdbcCommand cmd = new OdbcCommand(strSQL, cn);
                 cmd.Parameters.Add("name", OdbcType.NVarChar);
                 cmd.Parameters["name"].Value = name;
@@ -450,7 +445,7 @@ namespace QuaviNor {
             OdbcConnection cn = new OdbcConnection(this.strConnect);
             try {
                 cn.Open();
-                string strSQL = string.Format("SELECT [name] from PROFILES");
+                string strSQL = "SELECT [name] from PROFILES";
                 OdbcCommand cmd = new OdbcCommand(strSQL, cn);
                 OdbcDataReader dr = cmd.ExecuteReader();
                 if (dr.HasRows) {
@@ -479,7 +474,7 @@ namespace QuaviNor {
             OdbcConnection cn = new OdbcConnection(this.strConnect);
             try {
                 cn.Open();
-                string strSQL = string.Format("SELECT [guid] from PROFILES where [name] = ?");
+                string strSQL = "SELECT [guid] from PROFILES where [name] = ?";
                 OdbcCommand cmd = new OdbcCommand(strSQL, cn);
                 cmd.Parameters.Add("name", OdbcType.NVarChar);
                 cmd.Parameters["name"].Value = "profile0";

@@ -40,8 +40,7 @@ namespace QuaviNor
 
       public int getProgress()
       {
-         int nProgress = 0;
-         return nProgress;
+         return 0;
       }
 
       /// <summary>
@@ -64,13 +63,12 @@ namespace QuaviNor
 
       private void RecordLoop()
       {
-         int iFileWrittenCount = 0;
+         int numBytes = 0;
          // About 1/30 s per block; for example, 4-byte frames at 44100 Hz give 4*1470 = 5880
          // bytes.
          int dataSize = audioFormat.getFrameSize() * (audioFormat.getSampleRate() / 30);
          byte[] b = new byte[dataSize];
-         bool b1 = profile.GetBool("UseWindowsDefaultWaveInDevice", true);
-         if (b1)
+         if (profile.GetBool("UseWindowsDefaultWaveInDevice", true))
          {
             // -1 is used when the profile asks for the Windows default device.
             recorder.open(-1, audioFormat.getChannels(), audioFormat.getSampleRate(), audioFormat.getSampleSizeInBits()); // header must be open before record OPEN in play
@@ -86,19 +84,19 @@ namespace QuaviNor
          pm = new CallBackParam();
          // readBLIO returns -1 only once stopped with an empty queue, so everything queued is
          // delivered before the loop exits.
-         while (iFileWrittenCount != -1)
+         while (numBytes != -1)
          {
-            iFileWrittenCount = recorder.readBLIO(b);
-            if (iFileWrittenCount > 0 && Notify_DataEvent != null)
+            numBytes = recorder.readBLIO(b);
+            if (numBytes > 0 && Notify_DataEvent != null)
             {
-               NativeSound.GetPeaks2(b, iFileWrittenCount, VU);
+               NativeSound.GetPeaks2(b, numBytes, VU);
                pm.left = VU[0];
                pm.right = VU[1];
                pm.pos = getProgress();
                // b and ea are reused for every block, so a handler that keeps the data must copy
                // it before returning.
                ea.p1 = b;
-               ea.p2 = iFileWrittenCount;
+               ea.p2 = numBytes;
                ea.p3 = pm;
 
                // The sender is the buffer, not this recorder, and p2 says how many of its bytes
@@ -110,15 +108,15 @@ namespace QuaviNor
          // Picks up anything queued after the last read. Returns an empty array, not null, when
          // there is none.
          b = recorder.readRemain();
-         iFileWrittenCount = b.Length;
-         if (iFileWrittenCount > 0 && Notify_DataEvent != null)
+         numBytes = b.Length;
+         if (numBytes > 0 && Notify_DataEvent != null)
          {
-            NativeSound.GetPeaks2(b, iFileWrittenCount, VU);
+            NativeSound.GetPeaks2(b, numBytes, VU);
             pm.left = VU[0];
             pm.right = VU[1];
             pm.pos = getProgress();
             ea.p1 = b;
-            ea.p2 = iFileWrittenCount;
+            ea.p2 = numBytes;
             ea.p3 = pm;
 
             Notify_DataEvent(b, ea);
@@ -146,8 +144,8 @@ namespace QuaviNor
 
       int MaxQueSizeInBytes = 10000000;
       int CurrentQueSizeInBytes;
-      int GabageSizeInBytes = 1000000;
-      byte[] gabage;
+      int GarbageSizeInBytes = 1000000;
+      byte[] garbage;
 
       System.Threading.AutoResetEvent waitEvent;
       /// <summary>
@@ -159,7 +157,7 @@ namespace QuaviNor
       {
          QuaviNor.NativeSound.InitializeInputStream();
          waitEvent = new System.Threading.AutoResetEvent(false);
-         gabage = new byte[GabageSizeInBytes];
+         garbage = new byte[GarbageSizeInBytes];
          ea = new YEventWaveInDataArgs();
 
          // Held in a field so the delegate stays referenced while NativeSound may still call it.
@@ -213,9 +211,7 @@ namespace QuaviNor
 
       public byte[] readRemain()
       {
-         int iRecordLength = -1;
-
-         iRecordLength = dataQ.QueueSizeInBytes();
+         int iRecordLength = dataQ.QueueSizeInBytes();
          byte[] b = new byte[iRecordLength];
          if (iRecordLength > 0)
             dataQ.Read(b, 0, iRecordLength);

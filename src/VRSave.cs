@@ -72,7 +72,7 @@ namespace QuaviNor
 		// controle methods
 		public void Start()
 		{
-			// sil = start silence
+			// sil = the thread that runs this save
 			sil = new YSil( this );
 			sil.Start();
 		}

@@ -5,13 +5,13 @@ namespace QuaviNor
     public class YPipeEventWriteQue : YRunnable
     {
         YProfile profile;
-        private YQueue Q2;
+        private YQueue pipeOutputQue;
 
         public YPipeEventWriteQue(YProfile profile)
         {
             this.profile = profile;
             // The queue is taken from the profile's pipeOutputQue when constructed.
-            Q2 = profile.pipeOutputQue;
+            pipeOutputQue = profile.pipeOutputQue;
         }
 
         public void Run()

@@ -11,7 +11,7 @@ namespace QuaviNor
 	{
 
 		private YProfile profile;
-		private YQueue Q2;
+		private YQueue pipeOutputQue;
 
 		public void Run()
 		{

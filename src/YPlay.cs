@@ -47,8 +47,7 @@ namespace QuaviNor
 
 		public int getProgress()
 		{
-			int nProgress = 0;
-			return nProgress;
+			return 0;
 		}
 
 		/// <summary>
@@ -106,8 +105,8 @@ namespace QuaviNor
       line = new QuaviNor.ZenriNex.OutputDataLine();
       // The line is always opened as 16-bit mono because every block is converted to that format
       // below.
-      QuaviNor.ZenriNex.AudioFormat legacyAudioFormat = new QuaviNor.ZenriNex.AudioFormat(16, 1, audioFormat.getSampleRate(), false);
-      line.open(legacyAudioFormat, lineData.Length);
+      QuaviNor.ZenriNex.AudioFormat mono16Format = new QuaviNor.ZenriNex.AudioFormat(16, 1, audioFormat.getSampleRate(), false);
+      line.open(mono16Format, lineData.Length);
       line.start();
 
       while (!stop && fileReadCount != -1) 
@@ -124,13 +123,13 @@ namespace QuaviNor
         if (fileReadCount > 0)
         {
           byte[] monoData = YAPI.ByteStreamMonoStereoConvert(rawData, audioFormat.getChannels(), audioFormat.getSampleSizeInBits(), 1, false);
-          byte[] legacyData = YAPI.ByteStreamBitSizeConvert_16_8_to_8_16(monoData, audioFormat.getSampleSizeInBits(), 16, false);
+          byte[] mono16Data = YAPI.ByteStreamBitSizeConvert_16_8_to_8_16(monoData, audioFormat.getSampleSizeInBits(), 16, false);
           // Rescales the read byte count to the converted size. For example, 1000 bytes of 8-bit
           // stereo stay 1000, and 4000 bytes of 16-bit stereo become 2000.
           fileReadCount = (int)(fileReadCount * (16.0d/audioFormat.getSampleSizeInBits()) * (1.0/(audioFormat.getChannels()))); //16bit,1chnnel
 
           //accumulate data enough to be played
-          dataQ.Write(legacyData, 0, fileReadCount);
+          dataQ.Write(mono16Data, 0, fileReadCount);
           // Only whole chunks are played; the remainder stays queued for the next read.
           int lineCount = dataQ.QueueSizeInBytes() / lineData.Length;
           for (int i=0; (i<lineCount && !this.stop); ++i)

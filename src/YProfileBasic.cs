@@ -9,7 +9,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace QuaviNor
 {
     /// <summary>
-    /// Summary description for YProfile.
+    /// Summary description for YProfileBasic.
     /// </summary>
     public class YProfileBasic
     {
@@ -316,12 +316,12 @@ namespace QuaviNor
 					catch
 					{
 						profile.Remove( key );
-						ret = (double)0;
+						ret = 0.0;
 					}
 				}
 				else
 				{
-					ret = (double)0;
+					ret = 0.0;
 				}
 			}
 			return ret;

@@ -72,7 +72,7 @@ namespace QuaviNor
 				if (outBytes.Length > length)
 				{
 					Array.Copy(outBytes, 0, buffer, offset, length);
-					readBufferSize = (int)outBytes.Length - length;
+					readBufferSize = outBytes.Length - length;
 					Array.Copy(outBytes, length, readBuffer, 0, readBufferSize);
 					return;
 				}

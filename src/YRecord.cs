@@ -34,8 +34,7 @@ namespace QuaviNor
 
 		public int getProgress() 
 		{
-			int progress = 0;
-			return progress;
+			return 0;
 		}
 
 		public void Start()
