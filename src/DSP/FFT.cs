@@ -182,7 +182,6 @@ namespace QuaviNor.DSP
 				n2 = n2 / 2;
 			}
 
-			k = 0;
 			for (k = 0; k < n; ++k)
 			{
 				int i = bitrev(k);

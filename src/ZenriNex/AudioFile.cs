@@ -55,7 +55,7 @@ namespace QuaviNor.ZenriNex
 				// Bytes per frame: 2 channels × 16 bits / 8 = 4.
 				wfx.nBlockAlign = (ushort)(wfx.nChannels * wfx.wBitsPerSample / 8); //(channels * sampleSizeInBits) / 8
 
-				audioFormat = new AudioFormat((int)wfx.nSamplesPerSec, (int)wfx.wBitsPerSample, (int)wfx.nChannels, (int)wfx.nBlockAlign, (int)wfx.nSamplesPerSec, false);
+				audioFormat = new AudioFormat((int)wfx.nSamplesPerSec, wfx.wBitsPerSample, wfx.nChannels, wfx.nBlockAlign, (int)wfx.nSamplesPerSec, false);
 
 			}
 			return retval;
@@ -414,8 +414,8 @@ namespace QuaviNor.ZenriNex
 
 			// Only whole samples count. 8-bit bytes are stored as 0..255, not rescaled or
 			// recentered.
-			int samples2 = readedSum / (wfx.wBitsPerSample / 8);
-			for (int i = 0; i < samples2; ++i)
+			int samplesRead = readedSum / (wfx.wBitsPerSample / 8);
+			for (int i = 0; i < samplesRead; ++i)
 			{
 
 				if (wfx.wBitsPerSample == 16)
@@ -433,7 +433,7 @@ namespace QuaviNor.ZenriNex
 				return -1;
 			}
 
-			return samples2;
+			return samplesRead;
 		}
 
 		public int LoopReadInt16(short[] dd, int off, int samples)

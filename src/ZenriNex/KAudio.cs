@@ -7,28 +7,28 @@ namespace QuaviNor.ZenriNex
 	/// Stream-style wrapper over FileRead. The format fields are filled in by Open.
 	/// </summary>
 	public class InputStream
-	{	public FileRead inputStream = null;
+	{	public FileRead fileReader = null;
 		public WAVEFORMATEX wfx;
 		public int BufferSize = 1024;
 		
 		public InputStream(string file)
-		{	inputStream = new FileRead();
+		{	fileReader = new FileRead();
 			wfx = new WAVEFORMATEX();
 			
-			inputStream.Open(file, out wfx.nAvgBytesPerSec, out wfx.nChannels, out wfx.nSamplesPerSec, out wfx.wBitsPerSample, out BufferSize);
+			fileReader.Open(file, out wfx.nAvgBytesPerSec, out wfx.nChannels, out wfx.nSamplesPerSec, out wfx.wBitsPerSample, out BufferSize);
 			// Format tag 1 marks PCM.
 			wfx.wFormatTag = 1;
 			// Bytes per frame. For example, 2 channels × 16 bits / 8 = 4.
 			wfx.nBlockAlign = (ushort)((wfx.nChannels * wfx.wBitsPerSample) / 8);
 
-			inputStream.GetFileDuration();
+			fileReader.GetFileDuration();
 		}
 		/// <summary>
 		/// The duration is divided by 10,000,000, so it is in 100 ns units. For example, 176400
 		/// bytes/s × 30,000,000 / 10,000,000 = 529200 bytes.
 		/// </summary>
 		public Int64 getStreamLength()
-		{	return (Int64)(wfx.nAvgBytesPerSec * inputStream.GetFileDuration() / 10000000L);
+		{	return (Int64)(wfx.nAvgBytesPerSec * fileReader.GetFileDuration() / 10000000L);
 		}
 		
 		
@@ -38,7 +38,7 @@ namespace QuaviNor.ZenriNex
 		}
 
 		public void close()
-		{	inputStream.Close();
+		{	fileReader.Close();
 		}
 
 		public void mark(int readlimit)
@@ -64,7 +64,7 @@ namespace QuaviNor.ZenriNex
 		}
 		
 		public int read(byte[] b, int off, int len)
-		{	return inputStream.Read(b, off, len);
+		{	return fileReader.Read(b, off, len);
 		}
 		
 		public void reset()

@@ -11,7 +11,7 @@ namespace QuaviNor.ZenriNex {
         /// <summary>
         /// Represents wav file writer
         /// </summary>
-        public FileWrite outStream;
+        public FileWrite fileWriter;
         public uint BufferSize = 1024;
 
         /// <summary>
@@ -26,12 +26,12 @@ namespace QuaviNor.ZenriNex {
         /// <param name="audioFormat"></param>
         /// <param name="file"></param>
         public OutputStream(AudioFormat audioFormat, string file) {
-            // Only this constructor assigns outStream. After the parameterless one, write and
+            // Only this constructor assigns fileWriter. After the parameterless one, write and
             // close throw NullReferenceException.
-            outStream = new FileWrite();
+            fileWriter = new FileWrite();
             // Format values are narrowed before opening. For example, 2 channels, 44100 Hz and 16
             // bits give Open(file, 2, 44100, 16, 0).
-            outStream.Open(file, (ushort)audioFormat.getChannels(), (uint)audioFormat.getSampleRate(),
+            fileWriter.Open(file, (ushort)audioFormat.getChannels(), (uint)audioFormat.getSampleRate(),
                 (ushort)audioFormat.getSampleSizeInBits(), 0);
         }
 
@@ -46,7 +46,7 @@ namespace QuaviNor.ZenriNex {
         /// Closes this stream and releases any system resources associated with the stream.
         /// </summary>
         public void close() {
-            this.outStream.Close();
+            this.fileWriter.Close();
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace QuaviNor.ZenriNex {
         /// <returns>bytes written</returns>
         public int write(byte[] b) {
             // A null array throws NullReferenceException when b.Length is read.
-            return write(b, 0, (int)b.Length);
+            return write(b, 0, b.Length);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace QuaviNor.ZenriNex {
                 System.Array.Copy(b, off, slice, 0, len);
                 b = slice;
             }
-            outStream.Write(b, len);
+            fileWriter.Write(b, len);
             return len;
         }
 
