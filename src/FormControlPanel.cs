@@ -15,39 +15,7 @@ namespace QuaviNor
         private Button buttonPreview;
         YProfile profile;
 
-        private EventHandler previewHandler;
-        public event EventHandler Preview_Event
-        {
-            add
-            {
-                EventHandler current = previewHandler;
-                EventHandler expected;
-                do
-                {
-                    expected = current;
-                    EventHandler combined;
-                    combined = (EventHandler)System.Delegate.Combine(expected, value);
-                    // Delegates are immutable, so a new combined list is swapped in only if no
-                    // other thread changed the field since it was read; otherwise the loop retries
-                    // with the newer value.
-                    current = System.Threading.Interlocked.CompareExchange <EventHandler>(ref previewHandler, combined, expected);
-                } while (current != expected);
-            }
-            remove
-            {
-                EventHandler current = previewHandler;
-                EventHandler expected;
-                do
-                {
-                    expected = current;
-                    EventHandler removed;
-                    removed = (EventHandler)System.Delegate.Remove(expected, value);
-                    // Same retry rule as add: removal only takes effect against the value actually
-                    // read.
-                    current = System.Threading.Interlocked.CompareExchange <EventHandler>(ref previewHandler, removed, expected);
-                } while (current != expected);
-            }
-        }
+        public event EventHandler Preview_Event;
 
         private QuaviNor.GUI.YSlider ySliderBass;
         private Bitmap bitmapChannel, bitmapThumb;
@@ -256,7 +224,7 @@ namespace QuaviNor
         }
         private void SendPreviewEvent()
         {
-            if( previewHandler != null ) { previewHandler( this, EventArgs.Empty ); }
+            if( Preview_Event != null ) { Preview_Event( this, EventArgs.Empty ); }
         }
         
         private void FormControlPanel_Load(object sender, EventArgs e)

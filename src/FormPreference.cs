@@ -89,8 +89,7 @@ namespace QuaviNor {
         }
 
         private void buttonHelp_Click(object sender, EventArgs e) {
-            string yahoo = "http://www.quavinor.example/";
-            System.Diagnostics.Process.Start(yahoo);
+            System.Diagnostics.Process.Start("http://www.quavinor.example/");
         }
 
         private void buttonBrowse_Click(object sender, EventArgs e) {

@@ -74,7 +74,7 @@ namespace QuaviNor
             //
             // bind notify events to the receiver
             //
-            int localTest = profile.GetInt("Integer.XBS.Value", 0x01);
+            profile.GetInt("Integer.XBS.Value", 1);
             profile.Notify_Event += new EventHandler(profile_Notify_Event);
             //
             // bind update events to the receiver
@@ -115,8 +115,8 @@ namespace QuaviNor
             // becomes the user's Personal folder plus the product name.
             if (dMyDoc.Equals("dMyDoc"))
             {
-                String dMyMusic = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                dMyDoc = System.IO.Path.Combine(dMyMusic, System.Windows.Forms.Application.ProductName);
+                String dPersonal = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                dMyDoc = System.IO.Path.Combine(dPersonal, System.Windows.Forms.Application.ProductName);
             }
             System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(dMyDoc);
             if (!di.Exists)
@@ -464,10 +464,10 @@ namespace QuaviNor
                     MessageBox.Show("Sorry, save folder is not writable, check Save Folder Preferences.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                FormSave FormSave = new FormSave(profile);
-                FormSave.ShowDialog();
+                FormSave formSave = new FormSave(profile);
+                formSave.ShowDialog();
 
-                if (FormSave.DialogResult == DialogResult.OK)
+                if (formSave.DialogResult == DialogResult.OK)
                 {
                     yLabelStatus.Text = Path.GetFileName(saveFileName);
 
@@ -509,9 +509,9 @@ namespace QuaviNor
         private void Click_BtnMenu(object sender, EventArgs e)
         {
             Point itemPosition;
-            Point ctrlPostion = buttonBtnMenu.Location;
+            Point ctrlPosition = buttonBtnMenu.Location;
             // Opens the menu 1 px to the right of the button, aligned with its top.
-            itemPosition = new Point(ctrlPostion.X + buttonBtnMenu.Width + 1, buttonBtnMenu.Location.Y);
+            itemPosition = new Point(ctrlPosition.X + buttonBtnMenu.Width + 1, buttonBtnMenu.Location.Y);
             contextMenuStrip1.Show(this, itemPosition);
         }
 
