@@ -144,7 +144,7 @@ namespace QuaviNor.ZenriNex
 				for (int i = 0; i < count; i++)
 				{
 					int value = (int)Math.Round(samples[i] * 32767);
-					value = Math.Max(-32768, Math.Min(32767, value));
+					value = Math.Max(short.MinValue, Math.Min(short.MaxValue, value));
 					b[off + 2 * i] = (byte)(value & 0xff);
 					b[off + 2 * i + 1] = (byte)((value >> 8) & 0xff);
 				}
